@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 
 using SysCommon.Error;
-using SysCommon.Log;
+using static SysCommon.Log;
 
 namespace ControllerSetting
 {

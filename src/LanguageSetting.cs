@@ -120,8 +120,8 @@ namespace ControllerSetting
             try
             {
                 // The path has the shape LANGUAGE/screen/ID/kind/language. Suppose the key parts
-                // format as their enum names. A key made from LANGUAGEID.MAIN, "TITLE" and
-                // TextKey.TEXT.TOOLTIP with language X then reads LANGUAGE/MAIN/TITLE/TOOLTIP/X.
+                // format as their enum names. A key made from LANGUAGEID.MAIN_FORM, "TITLE" and
+                // TextKey.TEXT.TOOLTIP with language X then reads LANGUAGE/MAIN_FORM/TITLE/TOOLTIP/X.
                 // In that layout the TEXT and TOOLTIP entries for one ID sit side by side under
                 // the ID's element.
                 Schema = String.Format(
@@ -375,9 +375,9 @@ namespace ControllerSetting
 
                 #region 共通スクリーン
 
-                // Texts shared by several windows live under the COMMON screen. Callers must pass
-                // LANGUAGEID.COMMON explicitly, because the one-argument getters use Target.
-                int screen = (int)LANGUAGEID.COMMON;
+                // Texts shared by several windows live under the MAIN_FORM screen. Callers must pass
+                // LANGUAGEID.MAIN_FORM explicitly, because the one-argument getters use Target.
+                int screen = (int)LANGUAGEID.MAIN_FORM;
 
                 TextKey textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -417,7 +417,7 @@ namespace ControllerSetting
 
                 // From here each screen loads its TEXT labels first and its TOOLTIP entries after.
                 // Only GetTooltipText reads TOOLTIP entries; GetWindowText never does.
-                screen = (int)LANGUAGEID.MAIN;
+                screen = (int)LANGUAGEID.MENU_FORM;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -496,7 +496,7 @@ namespace ControllerSetting
 
                 #region チャンネル設定
 
-                screen = (int)LANGUAGEID.CH_SETTING;
+                screen = (int)LANGUAGEID.CHANNEL_FORM;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -552,7 +552,7 @@ namespace ControllerSetting
 
                 // FILE_SAVE_BUTTON and BACK_BUTTON are loaded once per screen. The XML needs a
                 // separate element under each screen that uses them, and there is no fallback to
-                // another screen or to COMMON.
+                // another screen or to MAIN_FORM.
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
                     "FILE_SAVE_BUTTON",
@@ -564,7 +564,7 @@ namespace ControllerSetting
 
                 #region パターン設定
 
-                screen = (int)LANGUAGEID.PATTERN_SETTING;
+                screen = (int)LANGUAGEID.PATTERN_FORM;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -715,7 +715,7 @@ namespace ControllerSetting
                 #region パターン受信
 
                 // This screen loads only a title, one button text and two tooltips.
-                screen = (int)LANGUAGEID.RECV_PATTERN;
+                screen = (int)LANGUAGEID.COMMON_FORM;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -752,7 +752,7 @@ namespace ControllerSetting
 
                 // Labels for the communication settings, the language choice and the version
                 // display, all loaded as TEXT, plus two tooltips at the end.
-                screen = (int)LANGUAGEID.APPLICATION_SETTING;
+                screen = (int)LANGUAGEID.APP_FORM;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -917,7 +917,7 @@ namespace ControllerSetting
                 #region プログレス
 
                 // Progress texts are TEXT entries only; no tooltips are loaded for this screen.
-                screen = (int)LANGUAGEID.PROGRESS;
+                screen = (int)LANGUAGEID.COMMUNCATION_POP;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -1273,8 +1273,8 @@ namespace ControllerSetting
                 #endregion
 
                 #region 緩締設定
-                // Label texts, then tooltips, then item texts, all under TIGHTENING_SETTING.
-                screen = (int)LANGUAGEID.TIGHTENING_SETTING;
+                // Label texts, then tooltips, then item texts, all under CHANNEL_SETTING.
+                screen = (int)LANGUAGEID.CHANNEL_SETTING;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,
@@ -1836,7 +1836,7 @@ namespace ControllerSetting
 
                 // END_MOVE has no label or tooltip of its own here, only the thirty-one item texts
                 // END_MOVE_VALUE0 to END_MOVE_VALUE30.
-                screen = (int)LANGUAGEID.END_MOVE;
+                screen = (int)LANGUAGEID.PATTERN_SETTING;
 
                 textkey = new TextKey(
                     (LANGUAGEID)screen,

@@ -4,8 +4,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.ComponentModel;
 using SysCommon.Error;
-using EasyControl;
-using SysCommon.Log;
+using static SysCommon.Log;
 
 namespace ControllerSetting
 {
@@ -377,7 +376,7 @@ namespace ControllerSetting
     /// <param name="ctrlSetting">送信時は設定ファイル、受信時はnull</param>
     /// <param name="settingIndex">送信時は-1以外なら選択している台数</param>
     /// <returns>bool型　true：成功　false：失敗</returns>
-    public bool ShowPopCommunication( PopCommunication.CommunMode communMode, CtrlSetting ctrlSetting, int settingIndex)
+    public bool ShowPopCommunication( PopCommunication.CommunMode communMode, CtrlSetting ctrlSetting, int settingIndex = 0)
     {
       //メインウィンドウの後ろサイド
       MainWindowBack.Visibility = Visibility.Visible;

@@ -7,9 +7,7 @@ using WinForms = System.Windows.Forms;
 using System.Threading;
 
 using SysCommon.Error;
-using SysCommon.Authentication;
-using SysCommon.Log;
-using ControllerSetting.Ini;
+using static SysCommon.Log;
 
 
 namespace ControllerSetting

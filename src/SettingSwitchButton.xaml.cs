@@ -5,12 +5,6 @@ using System.Windows.Media;
 
 namespace ControllerSetting
 {
-	public enum SwitchValue
-	{
-		OFF,
-		ON,
-	}
-
 	public partial class SettingSwitchButton : UserControl
 	{
 		#region event
