@@ -8,8 +8,7 @@ namespace ControllerSetting.Tests
         [Fact]
         public void NewSettingNumbersChannelsAndStartsEachPatternWithItsChannel()
         {
-            LanguageSetting[] lang = { new LanguageSetting(), new LanguageSetting(), new LanguageSetting() };
-            CtrlSetting setting = new CtrlSetting(lang, new List<SettingParam>());
+            CtrlSetting setting = new CtrlSetting(Languages.Load(), new List<SettingParam>());
 
             Assert.Equal(30, setting.ChannelSetting.Channel.Length);
             for (int i = 0; i < 30; i++)
