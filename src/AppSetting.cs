@@ -158,10 +158,11 @@ namespace ControllerSetting
 
         public object Clone()
         {
-            // MemberwiseClone shares Syspara with the original; only Connect gets its own copy
-            // below.
+            // Syspara and Connect each get their own copy below, so a rollback to the copy
+            // restores both.
             AppSetting copy = (AppSetting)this.MemberwiseClone();
 
+            copy.Syspara = (Syspara)this.Syspara.Clone();
             copy.Connect = (Connection)this.Connect.Clone();
 
             return copy;

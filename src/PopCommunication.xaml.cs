@@ -409,7 +409,7 @@ namespace ControllerSetting
             SettingData[] data = null;
             string[] array;
             SetCommonList(out itemName, out data, set);
-            this.SetProgressLabel(App.Lang.GetWindowText(LANGUAGEID.COMMUNCATION_POP, "PROGMSG_COMMON_RECV"), data.Length - 1);
+            this.SetProgressLabel(App.Lang.GetWindowText(LANGUAGEID.COMMUNCATION_POP, "PROGMSG_COMMON_RECV"), data.Length);
             // COS is sent once to start the stream. Each following common item is requested by
             // acknowledging the previous one with SOK.
             send = MakeCommandCOS();

@@ -233,10 +233,10 @@ namespace ControllerSetting
 						// Text that is only a dot fails to parse and counts as zero.
 						d = 0;
 					}
-					// Scales to the stored integer, e.g. "12.34" with Dot=2 gives 1234; the cast
-					// truncates toward zero.
+					// Scales to the stored integer, e.g. "12.34" with Dot=2 gives 1234; the product
+					// is rounded to the nearest integer.
 					d *= Math.Pow(10, param.Dot);
-					int value = (int)d;
+					int value = (int)Math.Round(d);
 					if (param.From <= value && value <= param.To)
 					{
 						this.value = value;

@@ -45,9 +45,11 @@ namespace ControllerSetting
 			get { return TextBox.Text; }
 			set
 			{
-				// Text set in code skips the byte-length limit and raises no TextChanged.
+				// Text set in code skips the byte-length limit and raises no TextChanged; the next
+				// edit is compared with it.
 				this.setFlag = true;
 				TextBox.Text = value;
+				this.preText = TextBox.Text;
 				this.setFlag = false;
 			}
 		}
@@ -75,7 +77,7 @@ namespace ControllerSetting
 				TextBox.Text = TextBox.Text.Remove(TextBox.Text.Length - 1, 1);
 			}
 			
-			// Trimming re-enters this handler; comparing with the last reported text keeps the
+			// Trimming re-enters this handler; comparing with the last reported or set text keeps the
 			// event from firing twice.
 			if (this.preText == TextBox.Text)
 			{
