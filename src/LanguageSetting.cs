@@ -14,8 +14,8 @@ namespace ControllerSetting
     public class LanguageSetting : ICloneable
     {
         /// <summary>
-        /// True until any lookup in SetText, SetMessage or SetCaption fails; Load returns it as its
-        /// result.
+        /// True until any lookup in SetText, SetMessage or SetCaption fails or Load stops on an
+        /// exception; Load returns it as its result.
         /// </summary>
         public bool ErrMsg
         {
@@ -63,11 +63,9 @@ namespace ControllerSetting
         {
 
             //XML出力ファイルパス
-            string sfile = Directory.GetCurrentDirectory();
-            // The path is built from the process's current directory, not from the executable's
-            // folder. Any change of the working directory made before Init, for example by a file
-            // dialog, changes which file is read.
-            sfile += "\\LanguageSetting.xml";
+            // The path is built from the executable's folder, so the working directory at start
+            // does not change which file is read.
+            string sfile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LanguageSetting.xml");
 
             //XML
             XmlDocument xml = new XmlDocument();
@@ -89,7 +87,7 @@ namespace ControllerSetting
                     // with ErrorText naming the last missing entry. The dictionaries are not
                     // cleared, so the entries read before and after the failure stay in place.
                     // Calling Init again on the same instance adds the same keys a second time,
-                    // which throws at the first Add inside Load.
+                    // which throws at the first Add inside Load and so returns false.
                     if (Load(xml, language)) return true;
                 }
                 catch (Exception e)
@@ -2069,13 +2067,13 @@ namespace ControllerSetting
                 // The exception message replaces any ErrorText left by a failed lookup. The
                 // entries after the throwing one are never added.
                 ErrorText = e.Message;
+                ErrMsg = false;
             }
 
 
-            // The result is ErrMsg alone. An exception caught above stops loading at that entry
-            // and sets ErrorText. One example is the ArgumentException that Dictionary.Add throws
-            // for a key already present. Such an exception leaves the result true unless a lookup
-            // had already failed before it.
+            // The result is ErrMsg alone. An exception caught above stops loading at that entry,
+            // sets ErrorText and makes the result false. One example is the ArgumentException
+            // that Dictionary.Add throws for a key already present.
             return ErrMsg;
         }
         #endregion

@@ -766,7 +766,7 @@ namespace ControllerSetting
                 string str = System.Text.Encoding.ASCII.GetString(parseDataArray);
                 string[] spl1 = { "\r\n", "_Ver" };
                 data = str.Split(spl1, System.StringSplitOptions.None);
-                if (data == null || data.Length == 0)
+                if (data == null || data.Length < 4 || data[1].IndexOf(",") < 0)
                 {
                     App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データフォーマット異常");
                     this.ErrorText = "RecvData Error.";

@@ -139,8 +139,8 @@ namespace ControllerSetting
                                 // On timeout the partial reply is logged; RDt is returned but the
                                 // result is still false, so callers must not treat it as a
                                 // complete frame.
-                                RDt = new byte[bufCnt + 1];
-                                Array.Copy(RBuf, 0, RDt, 0, bufCnt + 1);
+                                RDt = new byte[bufCnt];
+                                Array.Copy(RBuf, 0, RDt, 0, bufCnt);
                                 App.log.LogWrite(SysCommon.Log.EM_LOGLEVEL.TRACE, "受信:" + BitConverter.ToString(RDt));
 
                             }

@@ -246,6 +246,12 @@ namespace ControllerSetting
 						OnInputChanged(EventArgs.Empty);
 						return;
 					}
+					// 最小値未満は入力途中とみなし、値は変えずに表示のみ残す
+					if (value < param.From)
+					{
+						this.preText = this.TextBox.Text;
+						return;
+					}
 				}
 			}
 
@@ -310,6 +316,7 @@ namespace ControllerSetting
 				this.value = (int)this.SpinBtn.Value;
 				// Unformatted text is kept because focus stays in the box.
 				SetTextBox(param.GetNumberText(this.value, false));
+				this.preText = this.TextBox.Text;
 				OnInputChanged(EventArgs.Empty);
 				e.Handled = true;
 			}

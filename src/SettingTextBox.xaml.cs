@@ -70,11 +70,13 @@ namespace ControllerSetting
 				return;
 			}
 			
-			// Removes only the last character, so one keystroke over the limit is undone; pasted
-			// text longer than that is trimmed once only.
+			// Removes only the character before the caret, so one keystroke over the limit is
+			// undone where it was typed; pasted text longer than that is trimmed once only.
 			if (Global.GetStringByte(TextBox.Text) > MaxByteLength)
 			{
-				TextBox.Text = TextBox.Text.Remove(TextBox.Text.Length - 1, 1);
+				int caret = TextBox.CaretIndex;
+				TextBox.Text = TextBox.Text.Remove(caret - 1, 1);
+				TextBox.CaretIndex = caret - 1;
 			}
 			
 			// Trimming re-enters this handler; comparing with the last reported or set text keeps the

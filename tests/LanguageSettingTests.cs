@@ -9,8 +9,10 @@ namespace ControllerSetting.Tests
         [Fact]
         public void ShippedFileHoldsEveryTextOfEachLanguage()
         {
-            // 利用者と同じく実行フォルダから起動した状態
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            // ショートカットなどで実行フォルダ以外から起動した状態
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Directory.SetCurrentDirectory(dir);
             foreach (LANGUAGE language in new[] { LANGUAGE.JAPANESE, LANGUAGE.ENGLISH, LANGUAGE.CHINESE })
             {
                 LanguageSetting lang = new LanguageSetting();

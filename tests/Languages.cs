@@ -14,7 +14,6 @@ namespace ControllerSetting.Tests
     {
         internal static LanguageSetting[] Load()
         {
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             LanguageSetting[] lang = new LanguageSetting[3];
             for (int i = 0; i < lang.Length; i++)
             {

@@ -12,10 +12,13 @@ namespace ControllerSetting.Tests
         public void EnabledLogWritesTraceButNotDebugAndDisabledLogWritesNothing()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Directory.SetCurrentDirectory(dir);
-            string file = Path.Combine(dir, "log.txt");
+            // App と同じくフォルダ・アプリ名・スレッド名を設定
             Log log = new Log();
+            log.LogDir = dir;
+            log.AppName = "ControllerSetting";
+            log.ThreadName = "Monitor";
+            // 当日フォルダの「アプリ名_スレッド名.tsv」に出力される
+            string file = Path.Combine(dir + "\\" + DateTime.Now.ToString("dd"), "ControllerSetting_Monitor.tsv");
 
             log.Enable = false;
             log.LogWrite(Log.EM_LOGLEVEL.TRACE, "出力なし");
@@ -29,6 +32,14 @@ namespace ControllerSetting.Tests
             Assert.Contains("【TRACE】", text);
             Assert.Contains("アプリケーション起動", text);
             Assert.DoesNotContain("デバッグ", text);
+
+            // 前月に書かれたファイルは消してから書く
+            File.SetLastWriteTime(file, DateTime.Now.AddMonths(-1));
+            log.LogWrite(Log.EM_LOGLEVEL.TRACE, "アプリケーション終了");
+
+            text = File.ReadAllText(file, Encoding.GetEncoding("shift_jis"));
+            Assert.DoesNotContain("アプリケーション起動", text);
+            Assert.Contains("アプリケーション終了", text);
         }
     }
 }

@@ -114,9 +114,10 @@ namespace SysCommon
             Monitor.Enter(syncObj);
             try
             {
-                string df = "";
-                string filename = "log.txt";
+                string df = MakeDirToday(now);
+                string filename = GetFileName(appName, threadName, id);
                 string logPath = Path.Combine(df, filename);
+                UpdateFile(now, logPath);
 
                 string str = FormatLogString(now, level, funcName, line, data);
                 // The file is opened in append mode and closed for every entry, and text is
