@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 // カレントフォルダを切り替えるテストがあるため並列実行しない
