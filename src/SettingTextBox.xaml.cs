@@ -70,13 +70,19 @@ namespace ControllerSetting
 				return;
 			}
 			
-			// Removes only the character before the caret, so one keystroke over the limit is
-			// undone where it was typed; pasted text longer than that is trimmed once only.
+			// Removes characters before the caret until the text fits, so one keystroke over the
+			// limit is undone where it was typed and a paste or IME commit is cut from its end; the
+			// text is set once and the caret left at the cut.
 			if (Global.GetStringByte(TextBox.Text) > MaxByteLength)
 			{
 				int caret = TextBox.CaretIndex;
-				TextBox.Text = TextBox.Text.Remove(caret - 1, 1);
-				TextBox.CaretIndex = caret - 1;
+				string text = TextBox.Text;
+				while (Global.GetStringByte(text) > MaxByteLength)
+				{
+					text = text.Remove(--caret, 1);
+				}
+				TextBox.Text = text;
+				TextBox.CaretIndex = caret;
 			}
 			
 			// Trimming re-enters this handler; comparing with the last reported or set text keeps the
