@@ -693,7 +693,7 @@ namespace ControllerSetting
             // FORCED_STOP is written only when the controller version compares at or above "1.20";
             // older controllers get files without it, which is why ReadSetting reads that key as
             // optional.
-            if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") >= 0)
+            if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) >= 0)
             {
                 AddItem(xml, nodeCommon, "FORCED_STOP", commonSetting.ForcedStop.Value);
             }

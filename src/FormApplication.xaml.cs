@@ -47,7 +47,7 @@ namespace ControllerSetting
                     //ソフトウェアバージョンの表示
                     System.Diagnostics.FileVersionInfo fileInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
                     // If the assembly has no file version, the label shows just "Ver ".
-                    LabelSoftVer.Content = "Ver " + fileInfo.FileVersion;
+                    LabelSoftVer.Content = Define.VER_LABEL + fileInfo.FileVersion;
 
                     //コントローラーモデルの表示を空に設定
                     LabelCtrlModel.Content = "";
@@ -279,7 +279,7 @@ namespace ControllerSetting
         /// </summary>
         private void CtrlVersionCheck()
         {
-            if ("1.10" == App.AppSetting.Syspara.Ctrl_Version)
+            if (Define.CTRL_VER_PRE == App.AppSetting.Syspara.Ctrl_Version)
             {
                 //コントローラーバージョンの表示を旧バージョンに設定
                 LabelCtrlVer.Content = App.Lang.GetWindowText("PREVIOUS_VERSION");
@@ -352,7 +352,7 @@ namespace ControllerSetting
                 LabelDrvModel.Content = App.Lang.GetWindowText(LANGUAGEID.APP_FORM, "UNIDENTIFIED_VERSION_INFO");
                 LabelDrvVer.Content = App.Lang.GetWindowText(LANGUAGEID.APP_FORM, "UNIDENTIFIED_VERSION_INFO");
             }
-            else if ("1.10" == App.AppSetting.Syspara.Ctrl_Version)
+            else if (Define.CTRL_VER_PRE == App.AppSetting.Syspara.Ctrl_Version)
             {
                 LabelCtrlModel.Content = App.AppSetting.Syspara.Ctrl_Model;
                 LabelCtrlVer.Content = App.Lang.GetWindowText("PREVIOUS_VERSION");
@@ -364,9 +364,9 @@ namespace ControllerSetting
                 LabelCtrlModel.Content = App.AppSetting.Syspara.Ctrl_Model;
                 // Versions other than empty and "1.10" are shown as read, with "Ver " in front.
                 // For example, "2.00" becomes "Ver 2.00".
-                LabelCtrlVer.Content = "Ver " + App.AppSetting.Syspara.Ctrl_Version;
+                LabelCtrlVer.Content = Define.VER_LABEL + App.AppSetting.Syspara.Ctrl_Version;
                 LabelDrvModel.Content = App.AppSetting.Syspara.Drv_Model;
-                LabelDrvVer.Content = "Ver " + App.AppSetting.Syspara.Drv_Version;
+                LabelDrvVer.Content = Define.VER_LABEL + App.AppSetting.Syspara.Drv_Version;
             }
         }
 

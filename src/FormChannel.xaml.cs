@@ -756,7 +756,7 @@ namespace ControllerSetting
         {
             // The selected label gets this fixed colour and all others get white. New brushes are
             // created on every call.
-            SolidColorBrush scol = new SolidColorBrush(Color.FromRgb(146, 205, 220));
+            SolidColorBrush scol = new SolidColorBrush(Color.FromRgb(Define.COLOR_CHECK_R, Define.COLOR_CHECK_G, Define.COLOR_CHECK_B));
             SolidColorBrush wcol = new SolidColorBrush(Colors.White);
                        
             if (check == SwitchValue.ON)

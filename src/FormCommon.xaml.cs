@@ -98,7 +98,7 @@ namespace ControllerSetting
         {
             // A result below zero means the stored version is older than 1.20. The forced-stop
             // value is then pinned to 0 and the box locked.
-            if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") < 0)
+            if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) < 0)
             {
                 this.ComboBoxForcedStop.IsEnabled = false;
                 this.ComboBoxForcedStop.SelectedValue = 0;
@@ -244,7 +244,7 @@ namespace ControllerSetting
             this.ComboBoxForcedStop.InitValue = ps.ForcedStop.Value;
             // The same condition is used in SettingSave; both must change together or the screen
             // and the saved data disagree.
-            if (App.ForcedStopDefalut == true || Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") < 0)
+            if (App.ForcedStopDefalut == true || Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) < 0)
             {
                 this.ComboBoxForcedStop.SelectedValue = 0;
             }
@@ -274,7 +274,7 @@ namespace ControllerSetting
             ds.IdleNgTime.Value = TextBoxIdleNgTime.Value;
             // Forced stop is stored as 0 whatever the box shows, under the same rule as
             // SettingLoad.
-            if (App.ForcedStopDefalut == true || Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") < 0)
+            if (App.ForcedStopDefalut == true || Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) < 0)
             {
                 ds.ForcedStop.Value = 0;
             }

@@ -743,7 +743,7 @@ namespace ControllerSetting
         private void SetPtnColor(int selectPtnIndex, SwitchValue check)
         {
 
-            SolidColorBrush selectColor = new SolidColorBrush(Color.FromRgb(0x92, 0xcd, 0xdc));
+            SolidColorBrush selectColor = new SolidColorBrush(Color.FromRgb(Define.COLOR_CHECK_R, Define.COLOR_CHECK_G, Define.COLOR_CHECK_B));
             SolidColorBrush noSelectColor = new SolidColorBrush(Colors.White);
 
             if (check == SwitchValue.ON)
@@ -809,7 +809,7 @@ namespace ControllerSetting
         private void SetItemColor(int selectItemIndex, SwitchValue check)
         {
 
-            SolidColorBrush selectColor = new SolidColorBrush(Color.FromRgb(0x92, 0xcd, 0xdc));
+            SolidColorBrush selectColor = new SolidColorBrush(Color.FromRgb(Define.COLOR_CHECK_R, Define.COLOR_CHECK_G, Define.COLOR_CHECK_B));
             SolidColorBrush noSelectColor = new SolidColorBrush(Colors.White);
 
             if (check == SwitchValue.ON)
@@ -855,7 +855,7 @@ namespace ControllerSetting
         {
 
             //選択カラー（ボタン押下）
-            SolidColorBrush selectColor = new SolidColorBrush(Color.FromRgb(0x92, 0xcd, 0xdc));
+            SolidColorBrush selectColor = new SolidColorBrush(Color.FromRgb(Define.COLOR_CHECK_R, Define.COLOR_CHECK_G, Define.COLOR_CHECK_B));
             //非選択カラー（最初の処理）
             SolidColorBrush noSelectColor = new SolidColorBrush(Colors.White);
 

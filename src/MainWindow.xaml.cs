@@ -242,7 +242,7 @@ namespace ControllerSetting
 
           // Controller versions that compare below "1.20" get the forced stop combo box disabled.
           // The same check selects the wording in the mismatch warning.
-          if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") < 0)
+          if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) < 0)
           {
             FormCommon.ComboBoxForcedStop.IsEnabled = false;
           }
@@ -485,7 +485,7 @@ namespace ControllerSetting
       
       sTmp = App.Lang.GetMessageText(LANGUAGEID.MESSAGE, "VERSION_UNMATCH_WARRNING");
 
-      if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") < 0)
+      if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) < 0)
       {
         // The message text is a format string whose {0} gets either the previous-version caption
         // or "Ver " plus the version, e.g. "Ver 1.20".
@@ -493,7 +493,7 @@ namespace ControllerSetting
       }
       else
       {
-        sTmp = string.Format(sTmp, "Ver " + App.AppSetting.Syspara.Ctrl_Version);
+        sTmp = string.Format(sTmp, Define.VER_LABEL + App.AppSetting.Syspara.Ctrl_Version);
       }
 
       //ワーニング

@@ -692,8 +692,8 @@ namespace ControllerSetting
             if (CER.SequenceEqual(recv))
             {
                 //バージョン情報を1.10とする
-                App.AppSetting.Syspara.Ctrl_Model = "DCC0241X-AZ";
-                App.AppSetting.Syspara.Ctrl_Version = "1.10";
+                App.AppSetting.Syspara.Ctrl_Model = Define.CTRL_MODEL_PRE;
+                App.AppSetting.Syspara.Ctrl_Version = Define.CTRL_VER_PRE;
                 App.AppSetting.Syspara.Drv_Model = "";
                 App.AppSetting.Syspara.Drv_Version = "";
             }
@@ -788,9 +788,9 @@ namespace ControllerSetting
             // LastGetCtrlVer is overwritten at the end of this method. The order matters.
             App.CompVerResult = Global.VerCompare(str1, App.LastGetCtrlVer);
             // バージョンが1.20のとき強制停止のデフォルト値　0に変更
-            if (str1 == "1.20")
+            if (str1 == Define.CTRL_VER_SUPPORTED)
             {
-                if (App.LastGetCtrlVer == "1.10")
+                if (App.LastGetCtrlVer == Define.CTRL_VER_PRE)
                 {
                     App.ForcedStopDefalut = true;
                 }
@@ -1017,7 +1017,7 @@ namespace ControllerSetting
         private void SetCommonList(out string[] itemName, out SettingData[] data, CommonSetting common)
         {
             // バージョン判定
-            if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, "1.20") < 0)
+            if (Global.VerCompare(App.AppSetting.Syspara.Ctrl_Version, Define.CTRL_VER_SUPPORTED) < 0)
             {
                 itemName = new string[]
                 {

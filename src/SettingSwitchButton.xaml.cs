@@ -172,7 +172,7 @@ namespace ControllerSetting
 		/// </summary>
 		private void SetButton(SwitchValue value)
 		{
-			SolidColorBrush themeColor = new SolidColorBrush(Color.FromRgb(146,205,220));
+			SolidColorBrush themeColor = new SolidColorBrush(Color.FromRgb(Define.COLOR_CHECK_R, Define.COLOR_CHECK_G, Define.COLOR_CHECK_B));
 			SolidColorBrush white = new SolidColorBrush(Colors.White);
 
 			if (value == SwitchValue.OFF)
