@@ -345,9 +345,9 @@ namespace ControllerSetting
             var patternItem = new PatternItem();
             patternItem.PatternNo = 0;
             patternItem.PatternName = "";
-            // The fixed 8 matches the NO1_CH to NO8_CH keys read and written below, so ChItem is
-            // expected to hold at least 8 entries. Each slot gets its own 0 to 30 parameter.
-            for (ch = 0; ch < 8; ch++)
+            // PATTERNITEM_MAX (8) matches the NO1_CH to NO8_CH keys read and written below. Each
+            // slot gets its own 0 to 30 parameter.
+            for (ch = 0; ch < PatternSetting.PATTERNITEM_MAX; ch++)
             {
                 param = new SettingParam(0, 30, 0, "", false, "OFF");
                 settingParam.Add(param);
@@ -394,7 +394,7 @@ namespace ControllerSetting
             // Thirty patterns, numbered 1 to 30. In each pattern the first step defaults to the
             // channel with the same number, for example Pattern[2] gets PatternNo 3 and
             // ChItem[0].Value 3, while the remaining steps stay 0.
-            PatternSetting.Pattern = new PatternItem[30];
+            PatternSetting.Pattern = new PatternItem[PatternSetting.PATTERN_MAX];
             for (ch = 0; ch < PatternSetting.Pattern.Length; ch++)
             {
                 PatternSetting.Pattern[ch] = patternItem.Clone();
@@ -483,7 +483,7 @@ namespace ControllerSetting
                 var cItem = ChannelSetting.Channel[ch];
                 var subNode = string.Format("CH_{0}", ch + 1);
 
-                if (!ReadString(xml, CHANNEL_NODE_NAME, subNode, "CH_NAME", 100, out val))
+                if (!ReadString(xml, CHANNEL_NODE_NAME, subNode, "CH_NAME", ChannelSetting.CHNAME_MAX, out val))
                 {
                     return false;
                 }
@@ -623,7 +623,7 @@ namespace ControllerSetting
                 // uses PatternNo.
                 var subNode = string.Format("PATTERN_{0}", ch + 1);
 
-                if (!ReadString(xml, PATTERN_NODE_NAME, subNode, "PATTERN_NAME", 100, out val))
+                if (!ReadString(xml, PATTERN_NODE_NAME, subNode, "PATTERN_NAME", PatternSetting.PATTERNNAME_MAX, out val))
                 {
                     return false;
                 }

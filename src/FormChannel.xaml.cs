@@ -90,7 +90,7 @@ namespace ControllerSetting
                 ctrlSetting = App.CtrlSetting.Clone();
 
                 //Chリスト表示色設定
-                for (int i = 0; i < 30; i++)
+                for (int i = 0; i < ChannelSetting.CHANNEL_MAX; i++)
                 {
                     // The list names are read from App.CtrlSetting. At this point they equal the
                     // working copy, which was cloned just above.
@@ -291,12 +291,12 @@ namespace ControllerSetting
             // CH30 has no label below it, so it is skipped. The hovered label gets a 2-wide border
             // on all sides. The label below loses its top line so the two borders do not stack.
             // For example, ListNo 5 gives idx 4, and CH6 at idx 5 is opened at the top.
-            if (data.ListNo < 30)
+            if (data.ListNo < ChannelSetting.CHANNEL_MAX)
             {
                 ChListLabel[idx].BorderThickness = new Thickness(2, 2, 2, 2);
                 // The check is true up to ListNo 28. For ListNo 29, the label below is CH30, which
                 // keeps its bottom line because it closes the list.
-                if (data.ListNo + 1 < 30)
+                if (data.ListNo + 1 < ChannelSetting.CHANNEL_MAX)
                     ChListLabel[idx + 1].BorderThickness = new Thickness(1, 0, 1, 0);
                 else
                     ChListLabel[idx + 1].BorderThickness = new Thickness(1, 0, 1, 1);
@@ -312,11 +312,11 @@ namespace ControllerSetting
 
             // This puts back the borders from the XAML. Every label is open at the bottom except
             // CH30, which is closed on all four sides.
-            if (data.ListNo < 30)
+            if (data.ListNo < ChannelSetting.CHANNEL_MAX)
             {
                 ChListLabel[idx].BorderThickness = new Thickness(1, 1, 1, 0);
 
-                if ((data.ListNo + 1) < 30)
+                if ((data.ListNo + 1) < ChannelSetting.CHANNEL_MAX)
                     ChListLabel[idx + 1].BorderThickness = new Thickness(1, 1, 1, 0);
                 else
                     ChListLabel[idx + 1].BorderThickness = new Thickness(1, 1, 1, 1);
@@ -339,7 +339,7 @@ namespace ControllerSetting
             ScrollBarCh.LargeChange = 20d;
 
             //Ch名入力制限設定
-            TextBoxChName.MaxByteLength = 100;
+            TextBoxChName.MaxByteLength = ChannelSetting.CHNAME_MAX;
 
             // Only channel 0's Param is read. Its limits and item lists are applied to the inputs
             // of all 30 channels, so every channel must share the same ranges and lists. This runs
@@ -486,7 +486,7 @@ namespace ControllerSetting
         /// </summary>
         private void SetChListScroll(double pos)
         {
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < ChannelSetting.CHANNEL_MAX; i++)
             {
                 // One shared offset keeps all the names aligned when long names are scrolled
                 // sideways.

@@ -133,7 +133,7 @@ namespace ControllerSetting
                 this.ctrlSetting = App.CtrlSetting.Clone();
                 
                 //パターン色設定
-                for (int i = 0; i < 30; i++)
+                for (int i = 0; i < PatternSetting.PATTERN_MAX; i++)
                 {
                     //パターン名を設定
                     this.SetPtnName(i, App.CtrlSetting.PatternSetting.Pattern[i].PatternName);
@@ -142,7 +142,7 @@ namespace ControllerSetting
                 }
 
                 //台番号色設定用
-                for (int i = 0; i < 30; i++)
+                for (int i = 0; i < ChannelSetting.CHANNEL_MAX; i++)
                 {
                     //台番号色初期化
                     this.SetChColor(i, SwitchValue.OFF);
@@ -420,10 +420,10 @@ namespace ControllerSetting
             // Pattern 30 has no label below it, so nothing changes there. For pattern 29 the label
             // below is the last one and keeps its bottom edge: hovering ListNo 29 gives label 30
             // the thickness (1,0,1,1).
-            if (cCustomLabel.ListNo < 30)
+            if (cCustomLabel.ListNo < PatternSetting.PATTERN_MAX)
             {
                 this.PtnListLabel[i].BorderThickness = new System.Windows.Thickness(2, 2, 2, 2);
-                if ((cCustomLabel.ListNo + 1) < 30)
+                if ((cCustomLabel.ListNo + 1) < PatternSetting.PATTERN_MAX)
                 {
                     this.PtnListLabel[i + 1].BorderThickness = new System.Windows.Thickness(1, 0, 1, 0);
                 }
@@ -443,10 +443,10 @@ namespace ControllerSetting
 
             // Restores the resting borders. Every label keeps a top edge, and the last label also
             // keeps its bottom edge.
-            if (cCustomLabel.ListNo < 30)
+            if (cCustomLabel.ListNo < PatternSetting.PATTERN_MAX)
             {
                 this.PtnListLabel[i].BorderThickness = new System.Windows.Thickness(1, 1, 1, 0);
-                if ((cCustomLabel.ListNo + 1) < 30)
+                if ((cCustomLabel.ListNo + 1) < PatternSetting.PATTERN_MAX)
                 {
                     this.PtnListLabel[i + 1].BorderThickness = new System.Windows.Thickness(1, 1, 1, 0);
                 }
@@ -475,7 +475,7 @@ namespace ControllerSetting
             //クリックした時の移動する大きさ
             this.ScrollBarPtn.LargeChange = 20;
 
-            this.TextBoxPtnName.MaxByteLength = 100;
+            this.TextBoxPtnName.MaxByteLength = PatternSetting.PATTERNNAME_MAX;
 
             //選択終了値選択肢設定
             this.ComboBoxEndMove.SetDataSource(App.CtrlSetting.PatternSetting.Pattern[0].EndMove.Param.DataValList);
@@ -536,7 +536,7 @@ namespace ControllerSetting
         {
             // Every label gets the same horizontal offset so the whole list scrolls together with
             // the one scroll bar.
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < PatternSetting.PATTERN_MAX; i++)
             {
                 this.PtnListLabel[i].HorizontalOffset = pos;
             }
@@ -596,7 +596,7 @@ namespace ControllerSetting
             this.ComboBoxEndMove.SelectedValue = pNow.EndMove.Value;
             
             //パターン項目表示
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < PatternSetting.PATTERNITEM_MAX; i++)
             {
                 // A slot value of 0 means empty; any other value is the 1-based channel number.
                 this.SetItemValue(i, pNow.ChItem[i].Value);
@@ -627,7 +627,7 @@ namespace ControllerSetting
             pNow.EndMove.Value = (int)this.ComboBoxEndMove.SelectedValue;
 
             //パターン項目表示
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < PatternSetting.PATTERNITEM_MAX; i++)
             {
                 pNow.ChItem[i].Value = this.ChListItemLabel[i].NumValue;
             }
@@ -877,7 +877,7 @@ namespace ControllerSetting
         /// </summary>
         private void SetChToolTip()
         {
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < ChannelSetting.CHANNEL_MAX; i++)
             {
                 ChannelItem item = App.CtrlSetting.ChannelSetting.Channel[i];
 
@@ -925,12 +925,12 @@ namespace ControllerSetting
         {
             // The channel index must be 0..29 and the slot index 0..7. Both start at -1 when the
             // screen is shown, so adding does nothing until a channel and a slot have been picked.
-            if ((selChIndex < 0) || (30 <= selChIndex))
+            if ((selChIndex < 0) || (ChannelSetting.CHANNEL_MAX <= selChIndex))
             {
                 return;
             }
 
-            if ((selItemIndex < 0) || (8 <= selItemIndex))
+            if ((selItemIndex < 0) || (PatternSetting.PATTERNITEM_MAX <= selItemIndex))
             {
                 return;
             }
@@ -993,7 +993,7 @@ namespace ControllerSetting
         {
             // Moving up needs no check on the slot above: with a packed list, the upper neighbour
             // of a filled slot is filled too.
-            if ((selItemIndex < 0) || (8 <= selItemIndex))
+            if ((selItemIndex < 0) || (PatternSetting.PATTERNITEM_MAX <= selItemIndex))
             {
                 return;
             }
@@ -1035,7 +1035,7 @@ namespace ControllerSetting
         /// <param name="selItemIndex">選択項目インデックス</param>
         private void ChItemDown(int selItemIndex)
         {
-            if ((selItemIndex < 0) || (8 <= selItemIndex))
+            if ((selItemIndex < 0) || (PatternSetting.PATTERNITEM_MAX <= selItemIndex))
             {
                 return;
             }
@@ -1083,7 +1083,7 @@ namespace ControllerSetting
         /// <param name="selItemIndex">選択項目インデックス</param>
         private void ChItemDel(int selItemIndex)
         {
-            if ((selItemIndex < 0) || (8 <= selItemIndex))
+            if ((selItemIndex < 0) || (PatternSetting.PATTERNITEM_MAX <= selItemIndex))
             {
                 return;
             }

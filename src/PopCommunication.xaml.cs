@@ -240,7 +240,7 @@ namespace ControllerSetting
             if (SettingIndex == -1)
             {// 全CH設定
                 loopCount = 0;
-                maxLoop = 30;
+                maxLoop = ChannelSetting.CHANNEL_MAX;
                 maxChCount = 781;
                 // The pause between frames is shorter for the all-channel send, which keeps 781
                 // frames from taking too long. A single channel pauses 100 ms per frame.
@@ -302,8 +302,8 @@ namespace ControllerSetting
             if (SettingIndex == -1)
             {// 全CHパターン設定
                 loopCount = 0;
-                maxLoop = 30;
-                maxPtnCount = 30;
+                maxLoop = PatternSetting.PATTERN_MAX;
+                maxPtnCount = PatternSetting.PATTERN_MAX;
             }
             else
             {// 単一CHパターン設定
@@ -500,7 +500,7 @@ namespace ControllerSetting
             this.StepProgress(10);
 
             // CH設定取得（現CH）
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < ChannelSetting.CHANNEL_MAX; i++)
             {
                 SetChannelList(out itemName, out data, set.Channel[i], settingCommon.MeasurementMethod.Value);
                 for (int j = 0; j < data.Length; j++)
@@ -535,11 +535,11 @@ namespace ControllerSetting
             byte[] recv = null;
             string[] array = null;
             string opPtn = "CHパターン設定:CHパターン[{0}] 取得";
-            this.SetProgressLabel(App.Lang.GetWindowText(LANGUAGEID.COMMUNCATION_POP, "PROGMSG_PATTERN_RECV"), 30);
+            this.SetProgressLabel(App.Lang.GetWindowText(LANGUAGEID.COMMUNCATION_POP, "PROGMSG_PATTERN_RECV"), PatternSetting.PATTERN_MAX);
 
             // CHパターン設定取得
             send = MakeCommandPTS();
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < PatternSetting.PATTERN_MAX; i++)
             {
                 App.log.LogWrite(EM_LOGLEVEL.TRACE, string.Format(opPtn, i + 1));
 
@@ -1182,7 +1182,7 @@ namespace ControllerSetting
         private byte[] MakeCommandPST(int ptn, PatternItem item)
         {
             string chArray = "";
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < PatternSetting.PATTERNITEM_MAX; i++)
             {
                 chArray += string.Format("{0}:", item.ChItem[i].Value);
             }
