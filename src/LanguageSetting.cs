@@ -243,10 +243,10 @@ namespace ControllerSetting
                 // The caption keys below use MESSAGE as their screen and BOX.CAPTION as their
                 // kind. GetMessageCaption builds its key from an upper-cased MessageBoxImage name,
                 // so these four IDs must stay upper case and keep these names.
-                int languageid = (int)LANGUAGEID.MESSAGE;
+                LANGUAGEID languageid = LANGUAGEID.MESSAGE;
 
                 MessageKey key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "ASTERISK",
                     MessageKey.BOX.CAPTION);
 
@@ -256,21 +256,21 @@ namespace ControllerSetting
 
 
                 key = new MessageKey(
-                (LANGUAGEID)languageid,
+                languageid,
                     "HAND",
                     MessageKey.BOX.CAPTION);
 
                 MessageBox.Add(key, SetCaption(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "WARNING",
                     MessageKey.BOX.CAPTION);
 
                 MessageBox.Add(key, SetCaption(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "QUESTION",
                     MessageKey.BOX.CAPTION);
 
@@ -284,21 +284,21 @@ namespace ControllerSetting
                 // callers pass. An ID such as RECV_INFOMATION or VERSION_UNMATCH_WARRNING must be
                 // written the same way in all three places.
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "FIN_SAVE_QUESTION",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "CREATE_QUESTION",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "UPDATE_QUESTION_CONTROLLER",
                     MessageKey.BOX.TEXT);
 
@@ -306,63 +306,63 @@ namespace ControllerSetting
 
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "UPDATE_QUESTION_APP",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "OPEN_ERROR",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "SAVE_ERROR",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "RECV_INFOMATION",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "RECV_ERROR",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "SEND_INFOMATION",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "SEND_ERROR",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
                 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "PATTERN_NO_ITEM",
                     MessageKey.BOX.TEXT);
 
                 MessageBox.Add(key, SetMessage(xml, language, key));
 
                 key = new MessageKey(
-                    (LANGUAGEID)languageid,
+                    languageid,
                     "VERSION_UNMATCH_WARRNING",
                     MessageKey.BOX.TEXT);
 
@@ -375,10 +375,10 @@ namespace ControllerSetting
 
                 // Texts shared by several windows live under the MAIN_FORM screen. Callers must pass
                 // LANGUAGEID.MAIN_FORM explicitly, because the one-argument getters use Target.
-                int screen = (int)LANGUAGEID.MAIN_FORM;
+                LANGUAGEID screen = LANGUAGEID.MAIN_FORM;
 
                 TextKey textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TITLE",
                     TextKey.TEXT.TEXT);
 
@@ -388,14 +388,14 @@ namespace ControllerSetting
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                   (LANGUAGEID)screen,
+                   screen,
                    "NEW_FILE_NAME",
                    TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILTER_FILE_DATA",
                     TextKey.TEXT.TEXT);
 
@@ -403,7 +403,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILTER_FILE_ALL",
                     TextKey.TEXT.TEXT);
 
@@ -415,10 +415,10 @@ namespace ControllerSetting
 
                 // From here each screen loads its TEXT labels first and its TOOLTIP entries after.
                 // Only GetTooltipText reads TOOLTIP entries; GetWindowText never does.
-                screen = (int)LANGUAGEID.MENU_FORM;
+                screen = LANGUAGEID.MENU_FORM;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TITLE",
                     TextKey.TEXT.TEXT);
 
@@ -426,7 +426,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_SETTING_BUTTON",
                     TextKey.TEXT.TEXT);
 
@@ -434,7 +434,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PATTERN_SETTING_BUTTON",
                     TextKey.TEXT.TEXT);
 
@@ -442,7 +442,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COMMON_SETTING_BUTTON",
                     TextKey.TEXT.TEXT);
 
@@ -450,7 +450,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SETTING_RECV_BUTTON",
                     TextKey.TEXT.TEXT);
 
@@ -460,7 +460,7 @@ namespace ControllerSetting
                 // The button entries below are loaded only as TOOLTIP, so GetWindowText for these
                 // IDs returns the placeholder.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CREATE_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -468,7 +468,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILE_OPEN_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -476,7 +476,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILE_SAVE_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -484,7 +484,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "APP_SETTING_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -494,38 +494,38 @@ namespace ControllerSetting
 
                 #region チャンネル設定
 
-                screen = (int)LANGUAGEID.CHANNEL_FORM;
+                screen = LANGUAGEID.CHANNEL_FORM;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TITLE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_SELECT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_SET",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_NAME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SEND_ALL_BUTTON",
                     TextKey.TEXT.TEXT);
 
@@ -533,7 +533,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SEND_BUTTON",
                     TextKey.TEXT.TEXT);
 
@@ -541,7 +541,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BACK_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -552,7 +552,7 @@ namespace ControllerSetting
                 // separate element under each screen that uses them, and there is no fallback to
                 // another screen or to MAIN_FORM.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILE_SAVE_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -562,10 +562,10 @@ namespace ControllerSetting
 
                 #region パターン設定
 
-                screen = (int)LANGUAGEID.PATTERN_FORM;
+                screen = LANGUAGEID.PATTERN_FORM;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TITLE",
                     TextKey.TEXT.TEXT);
 
@@ -573,35 +573,35 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PATTERN_LBL",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PATTERN_SELECT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PATTERN_SET",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PATTERN_NAME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_PATTERN",
                     TextKey.TEXT.TEXT);
 
@@ -610,63 +610,63 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SEND_ALL_BUTTON",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SEND_BUTTON",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_COUNT_TEXT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_SPEED_TEXT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_TORQUE_TEXT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_AUTO_REVERSE_TEXT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_DRIVER_LED_TEXT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CH_FASTENING_DIRECTION_TEXT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BACK_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -674,35 +674,35 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILE_SAVE_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "ADD_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "UP_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DOWN_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DEL_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -710,27 +710,27 @@ namespace ControllerSetting
 
                 #endregion
 
-                #region パターン受信
+                #region 共通設定画面
 
                 // This screen loads only a title, one button text and two tooltips.
-                screen = (int)LANGUAGEID.COMMON_FORM;
+                screen = LANGUAGEID.COMMON_FORM;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TITLE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SEND_BUTTON",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BACK_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -738,7 +738,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FILE_SAVE_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -750,136 +750,136 @@ namespace ControllerSetting
 
                 // Labels for the communication settings, the language choice and the version
                 // display, all loaded as TEXT, plus two tooltips at the end.
-                screen = (int)LANGUAGEID.APP_FORM;
+                screen = LANGUAGEID.APP_FORM;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TITLE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COMM_SETTING",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PORT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BAUD_RATE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DATA_BIT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PARITY",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PARITY_NONE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PARITY_ODD",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PARITY_EVEN",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "STOP_BIT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "LANGUAGE_SETTING",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DISPLAY_LANGUAGE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "VERSION_INFO",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SOFT_VERSION",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CONTROL_VERSION",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_VERSION",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MODEL",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "VERSION",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "UNIDENTIFIED_VERSION_INFO",
                     TextKey.TEXT.TEXT);
 
@@ -887,7 +887,7 @@ namespace ControllerSetting
 
                 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PREVIOUS_VERSION",
                     TextKey.TEXT.TEXT);
 
@@ -895,7 +895,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BACK_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -903,7 +903,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "REGISTER_BUTTON",
                     TextKey.TEXT.TOOLTIP);
 
@@ -915,59 +915,59 @@ namespace ControllerSetting
                 #region プログレス
 
                 // Progress texts are TEXT entries only; no tooltips are loaded for this screen.
-                screen = (int)LANGUAGEID.COMMUNCATION_POP;
+                screen = LANGUAGEID.COMMUNCATION_POP;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "SEND_MESSAGE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RECV_MESSAGE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PROGMSG_COMMON_SEND",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PROGMSG_COMMON_RECV",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PROGMSG_CHANNEL_SEND",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PROGMSG_CHANNEL_RECV",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PROGMSG_PATTERN_SEND",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "PROGMSG_PATTERN_RECV",
                     TextKey.TEXT.TEXT);
 
@@ -975,7 +975,7 @@ namespace ControllerSetting
 
                 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "VERSION_CHECKING_MESSAGE",
                     TextKey.TEXT.TEXT);
 
@@ -988,10 +988,10 @@ namespace ControllerSetting
 
                 // This screen loads label texts, then tooltips for the same twelve IDs, then
                 // numbered item texts.
-                screen = (int)LANGUAGEID.COMMON_SETTING;
+                screen = LANGUAGEID.COMMON_SETTING;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_CHANGE_TYPE",
                     TextKey.TEXT.TEXT);
 
@@ -999,7 +999,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MEASUREMENT_METHOD",
                     TextKey.TEXT.TEXT);
 
@@ -1007,7 +1007,7 @@ namespace ControllerSetting
 
                 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CONFIRMATION_BUZZER",
                     TextKey.TEXT.TEXT);
 
@@ -1015,7 +1015,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BUZZER_VOLUME",
                     TextKey.TEXT.TEXT);
 
@@ -1023,7 +1023,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_NG_CONFIRMATION",
                     TextKey.TEXT.TEXT);
 
@@ -1031,7 +1031,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "LCD_BACKLIGHT",
                     TextKey.TEXT.TEXT);
 
@@ -1039,7 +1039,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MANUAL_MODE",
                     TextKey.TEXT.TEXT);
 
@@ -1047,7 +1047,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RESET",
                     TextKey.TEXT.TEXT);
 
@@ -1055,7 +1055,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "ALERT_MODE",
                     TextKey.TEXT.TEXT);
 
@@ -1063,7 +1063,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TORQUE_CHECK_MODE",
                     TextKey.TEXT.TEXT);
 
@@ -1071,7 +1071,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "IDLE_NG_TIME",
                     TextKey.TEXT.TEXT);
 
@@ -1079,7 +1079,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FORCED_STOP",
                     TextKey.TEXT.TEXT);
 
@@ -1090,7 +1090,7 @@ namespace ControllerSetting
                 // These are the same twelve IDs as the labels above, now loaded as TOOLTIP. Both
                 // kinds must exist in the XML for each ID, or the missing one is stored empty.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_CHANGE_TYPE",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1098,7 +1098,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MEASUREMENT_METHOD",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1106,7 +1106,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CONFIRMATION_BUZZER",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1114,7 +1114,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BUZZER_VOLUME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1122,7 +1122,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_NG_CONFIRMATION",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1130,21 +1130,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "LCD_BACKLIGHT",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MANUAL_MODE",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RESET",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1152,28 +1152,28 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "ALERT_MODE",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TORQUE_CHECK_MODE",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "IDLE_NG_TIME",
                     TextKey.TEXT.TOOLTIP);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FORCED_STOP",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1185,56 +1185,56 @@ namespace ControllerSetting
                 // new item needs a new entry here as well as in the XML. Here CHANNEL_CHANGE_TYPE
                 // and MEASUREMENT_METHOD have two items, RESET has four and FORCED_STOP has three.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_CHANGE_TYPE_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "CHANNEL_CHANGE_TYPE_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MEASUREMENT_METHOD_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MEASUREMENT_METHOD_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RESET_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RESET_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RESET_VALUE2",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "RESET_VALUE3",
                     TextKey.TEXT.TEXT);
 
@@ -1246,21 +1246,21 @@ namespace ControllerSetting
                 // Each setting numbers its own items from 0, so FORCED_STOP starts again at VALUE0
                 // after the RESET items.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FORCED_STOP_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FORCED_STOP_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FORCED_STOP_VALUE2",
                     TextKey.TEXT.TEXT);
 
@@ -1272,108 +1272,108 @@ namespace ControllerSetting
 
                 #region 緩締設定
                 // Label texts, then tooltips, then item texts, all under CHANNEL_SETTING.
-                screen = (int)LANGUAGEID.CHANNEL_SETTING;
+                screen = LANGUAGEID.CHANNEL_SETTING;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_TYPE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_SPEED",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TORQUE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FIRST_SPEED",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FIRST_SPEED_TIME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MIDDLE_SPEED",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MIDDLE_SPEED_TIME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "REVERSE_SPEED",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_LOWER_LIMIT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_UPPER_LIMIT",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "WORK_SETTING",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "WORK_SETTING_TIME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                   (LANGUAGEID)screen,
+                   screen,
                    "FASTENING_OK_SIGNAL",
                    TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "OK_TIMING",
                     TextKey.TEXT.TEXT);
 
@@ -1383,49 +1383,49 @@ namespace ControllerSetting
                 // below and in the XML. Changing the spelling in one place without the others
                 // makes the lookup fail.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTEINIG_CHECK_TIME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "OK_SOUND",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "NG_SOUND",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_UP_SOUND",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "AUTO_REVERSE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "REVERSE_SPEED_TIME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_RETURN",
                     TextKey.TEXT.TEXT);
 
@@ -1434,28 +1434,28 @@ namespace ControllerSetting
                 // BIT_BREAKE follows the same rule: its spelling here, in the tooltip block and in
                 // the XML must stay identical.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BIT_BREAKE",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_PROHIBITED_TIME",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_DIRECTION",
                     TextKey.TEXT.TEXT);
 
@@ -1466,7 +1466,7 @@ namespace ControllerSetting
 
                 // Tooltips for the same twenty-six IDs as the labels above, in the same order.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_TYPE",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1474,7 +1474,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1482,7 +1482,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_SPEED",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1490,7 +1490,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "TORQUE",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1498,7 +1498,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FIRST_SPEED",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1506,7 +1506,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FIRST_SPEED_TIME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1514,7 +1514,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MIDDLE_SPEED",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1522,7 +1522,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "MIDDLE_SPEED_TIME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1530,7 +1530,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "REVERSE_SPEED",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1538,7 +1538,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_LOWER_LIMIT",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1546,7 +1546,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_UPPER_LIMIT",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1554,7 +1554,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "WORK_SETTING",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1562,7 +1562,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "WORK_SETTING_TIME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1570,7 +1570,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_OK_SIGNAL",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1578,7 +1578,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "OK_TIMING",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1586,7 +1586,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTEINIG_CHECK_TIME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1594,7 +1594,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "OK_SOUND",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1602,7 +1602,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "NG_SOUND",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1610,7 +1610,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_UP_SOUND",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1618,7 +1618,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "AUTO_REVERSE",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1626,7 +1626,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "REVERSE_SPEED_TIME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1634,7 +1634,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_RETURN",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1642,7 +1642,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "BIT_BREAKE",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1650,7 +1650,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_PROHIBITED_TIME",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1658,7 +1658,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1666,7 +1666,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_DIRECTION",
                     TextKey.TEXT.TOOLTIP);
 
@@ -1679,14 +1679,14 @@ namespace ControllerSetting
                 // Combo box item texts. FASTENING_TYPE, OK_TIMING and FASTENING_DIRECTION have two
                 // items each, AUTO_REVERSE and COUNT_RETURN have three, and DRIVER_LED has eight.
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_TYPE_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                   (LANGUAGEID)screen,
+                   screen,
                    "FASTENING_TYPE_VALUE1",
                    TextKey.TEXT.TEXT);
 
@@ -1694,7 +1694,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "OK_TIMING_VALUE0",
                     TextKey.TEXT.TEXT);
 
@@ -1702,7 +1702,7 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "OK_TIMING_VALUE1",
                     TextKey.TEXT.TEXT);
 
@@ -1710,21 +1710,21 @@ namespace ControllerSetting
                
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "AUTO_REVERSE_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "AUTO_REVERSE_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "AUTO_REVERSE_VALUE2",
                     TextKey.TEXT.TEXT);
 
@@ -1732,21 +1732,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_RETURN_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_RETURN_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "COUNT_RETURN_VALUE2",
                     TextKey.TEXT.TEXT);
 
@@ -1754,56 +1754,56 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE2",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE3",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE4",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE5",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE6",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "DRIVER_LED_VALUE7",
                     TextKey.TEXT.TEXT);
 
@@ -1811,14 +1811,14 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_DIRECTION_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "FASTENING_DIRECTION_VALUE1",
                     TextKey.TEXT.TEXT);
 
@@ -1830,28 +1830,28 @@ namespace ControllerSetting
 
                 #endregion
 
-                #region 共通設定
+                #region パターン設定項目
 
                 // END_MOVE has no label or tooltip of its own here, only the thirty-one item texts
                 // END_MOVE_VALUE0 to END_MOVE_VALUE30.
-                screen = (int)LANGUAGEID.PATTERN_SETTING;
+                screen = LANGUAGEID.PATTERN_SETTING;
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE0",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE1",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE2",
                     TextKey.TEXT.TEXT);
 
@@ -1859,21 +1859,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE3",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE4",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE5",
                     TextKey.TEXT.TEXT);
 
@@ -1881,21 +1881,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE6",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE7",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE8",
                     TextKey.TEXT.TEXT);
 
@@ -1903,21 +1903,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE9",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE10",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE11",
                     TextKey.TEXT.TEXT);
 
@@ -1925,21 +1925,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE12",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE13",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE14",
                     TextKey.TEXT.TEXT);
 
@@ -1947,21 +1947,21 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE15",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE16",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE17",
                     TextKey.TEXT.TEXT);
 
@@ -1969,77 +1969,77 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE18",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE19",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE20",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE21",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE22",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE23",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE24",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE25",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE26",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE27",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE28",
                     TextKey.TEXT.TEXT);
 
@@ -2047,14 +2047,14 @@ namespace ControllerSetting
 
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE29",
                     TextKey.TEXT.TEXT);
 
                 WindowText.Add(textkey, SetText(xml, language, textkey));
 
                 textkey = new TextKey(
-                    (LANGUAGEID)screen,
+                    screen,
                     "END_MOVE_VALUE30",
                     TextKey.TEXT.TEXT);
 
