@@ -138,17 +138,17 @@ namespace ControllerSetting
             commonSetting.ForcedStop = new SettingData(0, settingParam.Last());
 
             // チャネル設定
-            var ChannelItem = new ChannelItem();
-            ChannelItem.ChNo = 0;
-            ChannelItem.ChName = "";
+            var channelItem = new ChannelItem();
+            channelItem.ChNo = 0;
+            channelItem.ChName = "";
             param = new SettingParam(0, 1, 0, "", false, "OFF");
             param.DataTbleAdd(0, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "FASTENING_TYPE_VALUE0"));
             param.DataTbleAdd(1, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "FASTENING_TYPE_VALUE1"));
             settingParam.Add(param);
-            ChannelItem.FasteningType = new SettingData(0, settingParam.Last());
+            channelItem.FasteningType = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 99, 0, "", true, "OFF");
             settingParam.Add(param);
-            ChannelItem.Count = new SettingData(4, settingParam.Last());
+            channelItem.Count = new SettingData(4, settingParam.Last());
             // This range starts at 1, so the table holds Lv1 to Lv9 with no OFF entry. The other
             // speed tables start at 0 with an OFF entry.
             param = new SettingParam(1, 9, 0, "", false, "OFF");
@@ -162,10 +162,10 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "Lv8");
             param.DataTbleAdd(9, "Lv9");
             settingParam.Add(param);
-            ChannelItem.FasteningSpeed = new SettingData(5, settingParam.Last());
+            channelItem.FasteningSpeed = new SettingData(5, settingParam.Last());
             param = new SettingParam(1, 100, 0, "%", false, "OFF");
             settingParam.Add(param);
-            ChannelItem.Torque = new SettingData(30, settingParam.Last());
+            channelItem.Torque = new SettingData(30, settingParam.Last());
             param = new SettingParam(0, 9, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "Lv1");
@@ -178,13 +178,13 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "Lv8");
             param.DataTbleAdd(9, "Lv9");
             settingParam.Add(param);
-            ChannelItem.FirstSpeed = new SettingData(0, settingParam.Last());
+            channelItem.FirstSpeed = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 999, 2, "sec", false, "OFF");
             settingParam.Add(param);
-            ChannelItem.FirstSpeedTime0 = new SettingData(0, settingParam.Last());
+            channelItem.FirstSpeedTime0 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 60000, 0, "", false, "OFF");
             settingParam.Add(param);
-            ChannelItem.FirstSpeedTime1 = new SettingData(0, settingParam.Last());
+            channelItem.FirstSpeedTime1 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 9, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "Lv1");
@@ -197,13 +197,13 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "Lv8");
             param.DataTbleAdd(9, "Lv9");
             settingParam.Add(param);
-            ChannelItem.MiddleSpeed = new SettingData(0, settingParam.Last());
+            channelItem.MiddleSpeed = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 999, 2, "sec", false, "OFF");
             settingParam.Add(param);
-            ChannelItem.MiddleSpeedTime0 = new SettingData(0, settingParam.Last());
+            channelItem.MiddleSpeedTime0 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 60000, 0, "", false, "OFF");
             settingParam.Add(param);
-            ChannelItem.MiddleSpeedTime1 = new SettingData(0, settingParam.Last());
+            channelItem.MiddleSpeedTime1 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 9, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "Lv1");
@@ -216,42 +216,42 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "Lv8");
             param.DataTbleAdd(9, "Lv9");
             settingParam.Add(param);
-            ChannelItem.ReverseSpeed = new SettingData(9, settingParam.Last());
+            channelItem.ReverseSpeed = new SettingData(9, settingParam.Last());
             // The limit parameters pass "DISABLE" where the others pass "OFF". Each limit comes as
             // a pair: a 0 to 999 sec value and a 0 to 60000 count value.
             param = new SettingParam(0, 999, 2, "sec", true, "DISABLE");
             settingParam.Add(param);
-            ChannelItem.FasteningLowerLimit0 = new SettingData(0, settingParam.Last());
+            channelItem.FasteningLowerLimit0 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 60000, 0, "", true, "DISABLE");
             settingParam.Add(param);
-            ChannelItem.FasteningLowerLimit1 = new SettingData(0, settingParam.Last());
+            channelItem.FasteningLowerLimit1 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 999, 2, "sec", true, "DISABLE");
             settingParam.Add(param);
-            ChannelItem.FasteningUpperLimit0 = new SettingData(0, settingParam.Last());
+            channelItem.FasteningUpperLimit0 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 60000, 0, "", true, "DISABLE");
             settingParam.Add(param);
-            ChannelItem.FasteningUpperLimit1 = new SettingData(0, settingParam.Last());
+            channelItem.FasteningUpperLimit1 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 1, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "ON");
             settingParam.Add(param);
-            ChannelItem.WorkSetting = new SettingData(0, settingParam.Last());
+            channelItem.WorkSetting = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 99, 1, "sec", true, "OFF");
             settingParam.Add(param);
-            ChannelItem.WorkSettingTime = new SettingData(0, settingParam.Last());
+            channelItem.WorkSettingTime = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 1, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "ON");
             settingParam.Add(param);
-            ChannelItem.FasteningOkSignal = new SettingData(1, settingParam.Last());
+            channelItem.FasteningOkSignal = new SettingData(1, settingParam.Last());
             param = new SettingParam(0, 1, 0, "", false, "OFF");
             param.DataTbleAdd(0, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "OK_TIMING_VALUE0"));
             param.DataTbleAdd(1, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "OK_TIMING_VALUE1"));
             settingParam.Add(param);
-            ChannelItem.OkTiming = new SettingData(0, settingParam.Last());
+            channelItem.OkTiming = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 99, 1, "sec", true, "OFF");
             settingParam.Add(param);
-            ChannelItem.FasteningCheckTime = new SettingData(0, settingParam.Last());
+            channelItem.FasteningCheckTime = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 9, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "TYPE1");
@@ -264,7 +264,7 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "TYPE8");
             param.DataTbleAdd(9, "TYPE9");
             settingParam.Add(param);
-            ChannelItem.OkSound = new SettingData(1, settingParam.Last());
+            channelItem.OkSound = new SettingData(1, settingParam.Last());
             param = new SettingParam(0, 9, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "TYPE1");
@@ -277,7 +277,7 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "TYPE8");
             param.DataTbleAdd(9, "TYPE9");
             settingParam.Add(param);
-            ChannelItem.NgSound = new SettingData(1, settingParam.Last());
+            channelItem.NgSound = new SettingData(1, settingParam.Last());
             param = new SettingParam(0, 9, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "TYPE1");
@@ -290,33 +290,33 @@ namespace ControllerSetting
             param.DataTbleAdd(8, "TYPE8");
             param.DataTbleAdd(9, "TYPE9");
             settingParam.Add(param);
-            ChannelItem.CountUpSound = new SettingData(1, settingParam.Last());
+            channelItem.CountUpSound = new SettingData(1, settingParam.Last());
             param = new SettingParam(0, 2, 0, "", false, "OFF");
             param.DataTbleAdd(0, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "AUTO_REVERSE_VALUE0"));
             param.DataTbleAdd(1, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "AUTO_REVERSE_VALUE1"));
             param.DataTbleAdd(2, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "AUTO_REVERSE_VALUE2"));
             settingParam.Add(param);
-            ChannelItem.AutoReverse = new SettingData(0, settingParam.Last());
+            channelItem.AutoReverse = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 999, 2, "sec", true, "OFF");
             settingParam.Add(param);
-            ChannelItem.ReverseSpeedTime0 = new SettingData(0, settingParam.Last());
+            channelItem.ReverseSpeedTime0 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 60000, 0, "", true, "OFF");
             settingParam.Add(param);
-            ChannelItem.ReverseSpeedTime1 = new SettingData(0, settingParam.Last());
+            channelItem.ReverseSpeedTime1 = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 2, 0, "", false, "OFF");
             param.DataTbleAdd(0, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "COUNT_RETURN_VALUE0"));
             param.DataTbleAdd(1, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "COUNT_RETURN_VALUE1"));
             param.DataTbleAdd(2, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "COUNT_RETURN_VALUE2"));
             settingParam.Add(param);
-            ChannelItem.CountReturn = new SettingData(1, settingParam.Last());
+            channelItem.CountReturn = new SettingData(1, settingParam.Last());
             param = new SettingParam(0, 1, 0, "", false, "OFF");
             param.DataTbleAdd(0, "OFF");
             param.DataTbleAdd(1, "ON");
             settingParam.Add(param);
-            ChannelItem.BitBreake = new SettingData(1, settingParam.Last());
+            channelItem.BitBreake = new SettingData(1, settingParam.Last());
             param = new SettingParam(0, 99, 1, "sec", true, "OFF");
             settingParam.Add(param);
-            ChannelItem.FasteningProhibitedTime = new SettingData(10, settingParam.Last());
+            channelItem.FasteningProhibitedTime = new SettingData(10, settingParam.Last());
             param = new SettingParam(0, 7, 0, "", false, "OFF");
             param.DataTbleAdd(0, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "DRIVER_LED_VALUE0"));
             param.DataTbleAdd(1, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "DRIVER_LED_VALUE1"));
@@ -327,17 +327,17 @@ namespace ControllerSetting
             param.DataTbleAdd(6, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "DRIVER_LED_VALUE6"));
             param.DataTbleAdd(7, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "DRIVER_LED_VALUE7"));
             settingParam.Add(param);
-            ChannelItem.DriverLed = new SettingData(0, settingParam.Last());
+            channelItem.DriverLed = new SettingData(0, settingParam.Last());
             param = new SettingParam(0, 1, 0, "", false, "OFF");
             param.DataTbleAdd(0, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "FASTENING_DIRECTION_VALUE0"));
             param.DataTbleAdd(1, LangString(lang, LANGUAGEID.CHANNEL_SETTING, "FASTENING_DIRECTION_VALUE1"));
             settingParam.Add(param);
-            ChannelItem.FasteningDirection = new SettingData(0, settingParam.Last());
+            channelItem.FasteningDirection = new SettingData(0, settingParam.Last());
             // 個別
             ChannelSetting = new ChannelSetting();
             for (ch = 0; ch < ChannelSetting.Channel.Length; ch++)
             {
-                ChannelSetting.Channel[ch] = ChannelItem.Clone();
+                ChannelSetting.Channel[ch] = channelItem.Clone();
                 ChannelSetting.Channel[ch].ChNo = ch + 1;
             }
 

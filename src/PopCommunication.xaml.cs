@@ -764,8 +764,8 @@ namespace ControllerSetting
                 byte[] parseDataArray = new byte[recv.Length - 4];
                 Array.Copy(recv, 0, parseDataArray, 0, recv.Length - 4);
                 string str = System.Text.Encoding.ASCII.GetString(parseDataArray);
-                string[] spl1 = { "\r\n", "_Ver" };
-                data = str.Split(spl1, System.StringSplitOptions.None);
+                string[] separator = { "\r\n", "_Ver" };
+                data = str.Split(separator, System.StringSplitOptions.None);
                 if (data == null || data.Length < 4 || data[1].IndexOf(",") < 0)
                 {
                     App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データフォーマット異常");
@@ -783,12 +783,12 @@ namespace ControllerSetting
             }
 
             // バージョン判定
-            string str1 = App.AppSetting.Syspara.Ctrl_Version;
+            string ctrlVer = App.AppSetting.Syspara.Ctrl_Version;
             // The version is compared with the one stored from the previous read, before
             // LastGetCtrlVer is overwritten at the end of this method. The order matters.
-            App.CompVerResult = Global.VerCompare(str1, App.LastGetCtrlVer);
+            App.CompVerResult = Global.VerCompare(ctrlVer, App.LastGetCtrlVer);
             // バージョンが1.20のとき強制停止のデフォルト値　0に変更
-            if (str1 == Define.CTRL_VER_SUPPORTED)
+            if (ctrlVer == Define.CTRL_VER_SUPPORTED)
             {
                 if (App.LastGetCtrlVer == Define.CTRL_VER_PRE)
                 {
@@ -815,10 +815,10 @@ namespace ControllerSetting
 
         private bool SplitByteData(byte[] recv, int splitPos, int recvPos)
         {
-            byte[] parseData1 = new byte[splitPos];
-            Array.Copy(recv, recvPos, parseData1, 0, splitPos);
-            byte sum1 = GetSumValue(parseData1);
-            if (parseData1[splitPos - 3] != sum1)
+            byte[] parseData = new byte[splitPos];
+            Array.Copy(recv, recvPos, parseData, 0, splitPos);
+            byte sum = GetSumValue(parseData);
+            if (parseData[splitPos - 3] != sum)
             {
                 return false;
             }
@@ -828,8 +828,8 @@ namespace ControllerSetting
 
         private bool SetDataCommon(string[] dataArray, int itemNo, SettingData data)
         {
-            int caldate = 0;
-            int demand = 0;
+            int recvNo = 0;
+            int recvVal = 0;
             // The expected frame is "COM:<item>:<value>", i.e. three fields. The value must fall
             // within the item's From..To range, or nothing is stored.
             if (dataArray.Length != 3) // 受信データフォーマット異常
@@ -839,14 +839,14 @@ namespace ControllerSetting
                 return false;
             }
             // 項目チェック
-            if (!int.TryParse(dataArray[1], out caldate))
+            if (!int.TryParse(dataArray[1], out recvNo))
             {
                 // 受信データ項目No異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ項目値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            if (caldate != itemNo)
+            if (recvNo != itemNo)
             {
                 // 受信データ項目No異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ項目値異常");
@@ -855,7 +855,7 @@ namespace ControllerSetting
             }
 
             // パラメータチェック
-            if (!int.TryParse(dataArray[2], out demand))
+            if (!int.TryParse(dataArray[2], out recvVal))
             {
                 // パラメータ値異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ設定値異常");
@@ -864,14 +864,14 @@ namespace ControllerSetting
             }
             // An out-of-range value is rejected before assignment, so data.Value keeps its old
             // value on failure.
-            if (demand < data.Param.From || data.Param.To < demand)
+            if (recvVal < data.Param.From || data.Param.To < recvVal)
             {
                 // パラメータ値異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ設定値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            data.Value = demand;
+            data.Value = recvVal;
             App.log.LogWrite(EM_LOGLEVEL.TRACE, "データ送受信正常");
             return true;
         }
@@ -882,9 +882,8 @@ namespace ControllerSetting
         /// </summary>
         private bool SetDataChannel(string[] dataArray, int chNo, int itemNo, SettingData data)
         {
-            int caldate = 0;
-            int demand = 0;
-            int taskType = 0;
+            int recvNo = 0;
+            int recvVal = 0;
             if (dataArray.Length != 4) // 受信データフォーマット異常
             {
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データフォーマット異常");
@@ -892,14 +891,14 @@ namespace ControllerSetting
                 return false;
             }
             // CHNoチェック
-            if (!int.TryParse(dataArray[1], out caldate))
+            if (!int.TryParse(dataArray[1], out recvNo))
             {
                 // 受信データCHNo異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データCH値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            if (caldate != chNo)
+            if (recvNo != chNo)
             {
                 // 受信データCHNo異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データCH値異常");
@@ -907,14 +906,14 @@ namespace ControllerSetting
                 return false;
             }
             // 項目チェック
-            if (!int.TryParse(dataArray[2], out caldate))
+            if (!int.TryParse(dataArray[2], out recvNo))
             {
                 // 受信データ項目No異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ項目値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            if (caldate != itemNo)
+            if (recvNo != itemNo)
             {
                 // 受信データ項目No異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ項目値異常");
@@ -923,29 +922,29 @@ namespace ControllerSetting
             }
 
             // パラメータチェック
-            if (!int.TryParse(dataArray[3], out demand))
+            if (!int.TryParse(dataArray[3], out recvVal))
             {
                 // パラメータ値異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ設定値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            if (demand < data.Param.From || data.Param.To < demand)
+            if (recvVal < data.Param.From || data.Param.To < recvVal)
             {
                 // パラメータ値異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ設定値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            data.Value = demand;
+            data.Value = recvVal;
             App.log.LogWrite(EM_LOGLEVEL.TRACE, "データ送受信正常");
             return true;
         }
 
         private bool SetDataPattern(string[] dataArray, int ptnNo, PatternItem ptnItem)
         {
-            int caldate = 0;
-            int demand = 0;
+            int recvNo = 0;
+            int recvVal = 0;
             // There are ten fields: the command, "<ptn>-<ch1>", ch2..ch8 and the end move. All
             // nine values are range-checked in order, and values stored before a failure stay
             // stored.
@@ -964,14 +963,14 @@ namespace ControllerSetting
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            if (!int.TryParse(dataNo[0], out caldate))
+            if (!int.TryParse(dataNo[0], out recvNo))
             {
                 // 受信データCHパターンNo異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データパターン値異常");
                 this.ErrorText = "RecvData Error.";
                 return false;
             }
-            if (caldate != ptnNo)
+            if (recvNo != ptnNo)
             {
                 // 受信データCHパターンNo異常
                 App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データCH値異常");
@@ -994,21 +993,21 @@ namespace ControllerSetting
             // A later out-of-range value leaves earlier items of this pattern already updated.
             for (int i = 0; i < data.Length; i++)
             {
-                if (!int.TryParse(chArray[i], out demand))
+                if (!int.TryParse(chArray[i], out recvVal))
                 {
                     // パラメータ値異常
                     App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ設定値異常");
                     this.ErrorText = "RecvData Error.";
                     return false;
                 }
-                if (demand < data[i].Param.From || data[i].Param.To < demand)
+                if (recvVal < data[i].Param.From || data[i].Param.To < recvVal)
                 {
                     // パラメータ値異常
                     App.log.LogWrite(EM_LOGLEVEL.ERROR, "受信データ設定値異常");
                     this.ErrorText = "RecvData Error.";
                     return false;
                 }
-                data[i].Value = demand;
+                data[i].Value = recvVal;
             }
             App.log.LogWrite(EM_LOGLEVEL.TRACE, "データ送受信正常");
             return true;

@@ -112,7 +112,7 @@ namespace ControllerSetting
         /// <returns>結果</returns>
         public bool Recv(out byte[] RDt)
         {
-            int timeOut;
+            int startTime;
             byte[] RBuf = new byte[4096];
             int bufCnt = 0;
             RDt = null;
@@ -121,7 +121,7 @@ namespace ControllerSetting
             try
             {
                 //タイムアウト開始時間
-                timeOut = Environment.TickCount;
+                startTime = Environment.TickCount;
 
                 while (true)
                 {
@@ -132,7 +132,7 @@ namespace ControllerSetting
                         // TimeOut is in milliseconds and counts from the last received byte, not
                         // from the start of the call, so a steady trickle of bytes never times
                         // out.
-                        if ((Environment.TickCount - timeOut) >= TimeOut)
+                        if ((Environment.TickCount - startTime) >= TimeOut)
                         {
                             if (bufCnt > 0)
                             {
@@ -183,7 +183,7 @@ namespace ControllerSetting
                         bufCnt++;
 
                         //次の受信まで時間計測開始
-                        timeOut = Environment.TickCount;
+                        startTime = Environment.TickCount;
                     }
                 }
             }

@@ -192,19 +192,19 @@ namespace SysCommon
         {
             // There is one folder per day of the month, such as "Log\05", so the same names come
             // round again every month.
-            string fileNmae = logDir + "\\" + now.ToString("dd");
-            if (!Directory.Exists(fileNmae))
+            string dirName = logDir + "\\" + now.ToString("dd");
+            if (!Directory.Exists(dirName))
             {
                 try
                 {
-                    Directory.CreateDirectory(fileNmae);
+                    Directory.CreateDirectory(dirName);
                 }
                 catch
                 {
                     throw;
                 }
             }
-            return fileNmae;
+            return dirName;
         }
 
         private void UpdateFile(DateTime now, string filePath)
