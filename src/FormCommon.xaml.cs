@@ -306,14 +306,14 @@ namespace ControllerSetting
             SettingSave();
 
             //ファイル保存処理
-            CtrlSetting rtnCtrlSetting = App.CtrlSetting;
+            CtrlSetting bufCtrlSetting = App.CtrlSetting;
             // ControllerFileSave takes no argument, so the working copy is placed in
             // App.CtrlSetting before it is called.
             App.CtrlSetting = ctrlSetting.Clone();
             if (ParentWindow.ControllerFileSave() == false)
             {
                 // Restores the earlier settings so a failed save leaves the baseline unchanged.
-                App.CtrlSetting = rtnCtrlSetting;
+                App.CtrlSetting = bufCtrlSetting;
                 return false;
             }
             //設定情報更新

@@ -1154,7 +1154,7 @@ namespace ControllerSetting
             //ドラッグ開始時にGhost生成
             //マウスのクリックした座標を起点に描写
             FrameworkElement elsource = (FrameworkElement)e.OriginalSource;
-            Panel panadorner = (Panel)FindAncestor<Panel>(elsource);
+            Panel panadorner = FindAncestor<Panel>(elsource);
             FrameworkElement elado = (FrameworkElement)sender;
             Point pMouse = e.GetPosition(elado);
             // Holds the negated click position inside the label. A click at (12,8) gives (-12,-8).
